@@ -257,4 +257,30 @@ namespace calendar
         public static DateTime minValue;
         public static DateTime maxValue;
     }
+
+    /// <summary>
+    /// Fixed values: the shipped data files, the names the pages show and the reference dates the pillars
+    /// are counted from. tiangan and dizhi start where the code's index arithmetic needs them: tiangan[3] is
+    /// 甲 and dizhi[3] is 子.
+    /// </summary>
+    public class GlobalFixValue
+    {
+        public static string InitG2CReferenceURI = "Data/g2cRef.xml";
+        public static string InitMthRef = "Data/cMthRef.xml";
+        public static string InitTimeGBURI = "Data/timeGB.xml";
+
+        public static string[] tiangan = { "辛", "壬", "癸", "甲", "乙", "丙", "丁", "戊", "己", "庚" };
+        public static string[] dizhi = { "酉", "戌", "亥", "子", "丑", "寅", "卯", "辰", "巳", "午", "未", "申" };
+        public static string[] animals = { "鸡", "狗", "猪", "鼠", "牛", "虎", "兔", "龙", "蛇", "马", "羊", "猴" };
+        public static string[] cmonths = { "正月", "二月", "三月", "四月", "五月", "六月", "七月", "八月", "九月", "十月", "冬月", "腊月" };
+        public static string[] gMonths = { "January", "February", "March", "April", "May", "June", "July", "August", "September", "October", "November", "December" };
+        public static string[] cdays = { "初一", "初二", "初三", "初四", "初五", "初六", "初七", "初八", "初九", "初十",
+                                         "十一", "十二", "十三", "十四", "十五", "十六", "十七", "十八", "十九", "二十",
+                                         "廿一", "廿二", "廿三", "廿四", "廿五", "廿六", "廿七", "廿八", "廿九", "三十" };
+        public static string[] cDayOfWeek = { "星期一", "星期二", "星期三", "星期四", "星期五", "星期六", "星期日" };
+
+        public static string referenceMonth = "1898-11";                        // a 甲子 month, before every lunar month in range
+        public static DateTime referenceDay = new DateTime(1900, 12, 17);       // a 甲子 day, before 1901-01-01
+        public static DateTime referenceAgainDate = new DateTime(1900, 11, 27); // the clash line's birth years count from here
+    }
 }
