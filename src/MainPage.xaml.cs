@@ -168,13 +168,9 @@ namespace calendar
             List<mthRefrence> v3;
 
             #region scenarios
-            // This handles at most one lunar month boundary. That holds because a Gregorian month
-            // has at most 31 days, and the first of the month is never later than lunar day 30.
-            if (cDD <= cDaysInMonth)
-            {
-                return c_YYMM + "-" + cDD.ToString();  //change return
-            }
-            else
+            // Each pass crosses one lunar month boundary. The first of a Gregorian month can be
+            // lunar day 30, so its 31st may cross two.
+            while (cDD > cDaysInMonth)
             { 
 
                 newMonth = 0;
@@ -204,7 +200,7 @@ namespace calendar
                     }
                     else
                     {
-                        newMonth = Convert.ToInt16(refc_MM) + 1;
+                        newMonth = Convert.ToInt16(refc_MM.Replace("R", "")) + 1;   // a leap "R02" counts as 2
                     }
 
                     if (newMonth <= 9)
@@ -223,6 +219,8 @@ namespace calendar
                 v3 = (from L3 in GlobalVariables.mthRef where L3.cDate == newCheck select L3).ToList<mthRefrence>();
 
                 c_YYMM = v3[0].cDate;  //change c_YYMM
+                refc_MM = c_YYMM.Substring(5);
+                cDaysInMonth = v3[0].cDay;
             }
 
             #endregion

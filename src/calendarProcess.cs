@@ -671,7 +671,8 @@ namespace calendar
 
         /// <summary>
         /// Gives the solar-term banner for theDate, or "" when no term falls on it. It first
-        /// appends that year's 24 terms to GlobalVariables.jieQiList. The list is never cleared
+        /// appends the 24 terms of the set that holds theDate to GlobalVariables.jieQiList: a
+        /// year's set runs from its February to the next January. The list is never cleared
         /// here, so it grows with each call, and a repeated entry does not change the result
         /// because only the first match is used.
         /// </summary>
@@ -681,6 +682,10 @@ namespace calendar
             int l_year = Convert.ToInt16(theDate.Substring(0, 4));
             int l_month = Convert.ToInt16(theDate.Substring(5, 2));
             int l_day = Convert.ToInt16(theDate.Substring(8));
+            if (l_month == 1)
+            {
+                l_year -= 1;    // 小寒 and 大寒 stand in the previous year's set
+            }
             // start is the estimated day of 立春 in February. Example for 2012: A1 = floor(2012 *
             // 0.2422 + 4.475) = floor(491.78) = 491, and A2 = 2012 / 4 - 15 = 488 (integer
             // division), so start = 3. 2012 is a leap year, so start becomes 4.

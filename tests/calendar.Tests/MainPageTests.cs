@@ -24,6 +24,41 @@ namespace calendar.Tests
         }
 
         [Fact]
+        public void APickedDayShowsItsRowAndTodayBringsTodayBack()
+        {
+            PhoneRun.Start();
+
+            string screen = PhoneRun.GoTo(new DateTime(2026, 12, 14));
+            Assert.Contains("\n丙午年 冬月大 初六 [#FF1AAA1A] 星期一 [#FF1AAA1A]\n八字 丙午 庚子 壬戌 庚子\n人马座\n当值太岁 文哲\n狗日冲龙 生年51岁（丙辰）  三合虎马\n", screen);
+            Assert.Equal("凶凶吉凶吉吉凶凶吉吉凶吉", PhoneRun.Periods(screen));
+
+            PhoneRun.GoTo(new DateTime(1988, 8, 8));
+            Phone.Tap("today");
+            Assert.Equal(DateTime.Now.Date, PhoneRun.ShownDay());
+        }
+
+        [Fact]
+        public void TheDayAfterALeapMonthFallsInTheNextMonth()
+        {
+            PhoneRun.Start();
+
+            Assert.Contains("\n癸卯年 闰二月小 廿九 [", PhoneRun.GoTo(new DateTime(2023, 4, 19)));
+            string screen = PhoneRun.GoTo(new DateTime(2023, 4, 20));
+            Assert.Contains("\n癸卯年 三月小 初一 [#FF1AAA1A] 星期四 [#FF1AAA1A]\n八字 癸卯 丙辰 戊申 壬子\n白羊座    ★ 今日谷雨 ★\n当值太岁 皮时\n猴日冲虎 生年65岁（己亥）  三合鼠龙\n", screen);
+            Assert.Equal("吉吉凶凶吉吉凶吉凶凶吉凶", PhoneRun.Periods(screen));
+        }
+
+        [Fact]
+        public void AThirtyFirstAfterLunarDayThirtyCrossesTwoMonths()
+        {
+            PhoneRun.Start();
+
+            Assert.Contains("\n壬寅年 十月大 初一 [", PhoneRun.GoTo(new DateTime(1902, 10, 31)));
+            // the second crossing starts a lunar year, and with it a new year pillar
+            Assert.Contains("\n戊寅年 正月大 年初一 [", PhoneRun.GoTo(new DateTime(1938, 1, 31)));
+        }
+
+        [Fact]
         public void GoToDateChecksTheRangeCancelsAndShowsThePickedDay()
         {
             StringWriter output = PhoneRun.Start();
