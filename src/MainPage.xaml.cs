@@ -358,9 +358,8 @@ namespace calendar
             #region set direction
             string panDirection = "";
 
-            // The direction is built as a vertical letter followed by a horizontal letter, so only
-            // diagonal drags match below. A purely horizontal drag yields "W" or "E" and does not
-            // change the day.
+            // The direction is built as a vertical letter followed by a horizontal letter, so a
+            // purely horizontal drag yields "W" or "E"; the horizontal letter alone picks the day.
             if (e.VerticalChange < 0)
             {
                 panDirection = "N";
@@ -381,7 +380,7 @@ namespace calendar
             #endregion
 
             #region action
-            if (panDirection == "NE" || panDirection == "SE")
+            if (panDirection.EndsWith("E"))
             {
                 // A drag to the east goes back one day, and a drag to the west goes forward one
                 // day.
@@ -389,14 +388,14 @@ namespace calendar
                 GlobalVariables.checkDate = GlobalVariables.checkDT.ToString("yyyy-MM-d");
             }
             
-             if (panDirection == "NW" || panDirection == "SW")
+             if (panDirection.EndsWith("W"))
             {
                 GlobalVariables.checkDT = GlobalVariables.checkDT.AddDays(1);
                 GlobalVariables.checkDate = GlobalVariables.checkDT.ToString("yyyy-MM-d");
             }
 
              int diffMin = DateTime.Compare(GlobalVariables.checkDT, GlobalVariables.minValue);   //-1 ok   0 ok
-             int diffMax = DateTime.Compare(GlobalVariables.checkDT, GlobalVariables.maxValue);        // -1  ok   0 ok
+             int diffMax = DateTime.Compare(GlobalVariables.checkDT.Date, GlobalVariables.maxValue);        // -1  ok   0 ok
             // Both bounds are inclusive. When out of range, checkDT is stepped back inside, but
             // checkDate keeps the out-of-range value until the next valid move.
             if (diffMin < 0 || diffMax > 0)

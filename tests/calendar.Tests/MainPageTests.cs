@@ -59,6 +59,50 @@ namespace calendar.Tests
         }
 
         [Fact]
+        public void DragsEastAndWestMoveTheDay()
+        {
+            PhoneRun.Start();
+            PhoneRun.GoTo(new DateTime(1988, 8, 8));
+
+            Phone.Swipe(-200, 0);
+            Assert.Equal(new DateTime(1988, 8, 9), PhoneRun.ShownDay());
+            Phone.Swipe(200, 0);
+            Assert.Equal(new DateTime(1988, 8, 8), PhoneRun.ShownDay());
+            Phone.Swipe(150, -40);
+            Assert.Equal(new DateTime(1988, 8, 7), PhoneRun.ShownDay());
+            Phone.Swipe(-150, 40);
+            Assert.Equal(new DateTime(1988, 8, 8), PhoneRun.ShownDay());
+            Phone.Swipe(0, 120);
+            Assert.Equal(new DateTime(1988, 8, 8), PhoneRun.ShownDay());
+        }
+
+        [Fact]
+        public void DragsPastEitherEndShowTheMessageAndKeepTheDay()
+        {
+            StringWriter output = PhoneRun.Start();
+
+            PhoneRun.GoTo(new DateTime(2075, 12, 30));
+            Phone.Swipe(-200, 0);
+            Assert.Equal(new DateTime(2075, 12, 31), PhoneRun.ShownDay());
+            Assert.Contains("\n乙未年 冬月小 廿四 [#FF1AAA1A] 星期二 [#FF1AAA1A]\n八字 乙未 戊子 丙申 戊子\n山羊座\n当值太岁 杨仙\n", Phone.Screen());
+            Assert.DoesNotContain(AppResources.outOfRangeWarningTX, output.ToString());
+            Phone.Swipe(-200, 0);
+            Assert.Contains("MessageBox: " + AppResources.outOfRangeWarningTX, output.ToString());
+            Assert.Equal(new DateTime(2075, 12, 31), PhoneRun.ShownDay());
+            Phone.Swipe(200, 0);
+            Assert.Equal(new DateTime(2075, 12, 30), PhoneRun.ShownDay());
+
+            output.GetStringBuilder().Clear();
+            Assert.Contains("\n庚子年 冬月小 十一 [#FF1AAA1A] 星期二 [#FF1AAA1A]\n八字 庚子 戊子 己卯 甲子\n山羊座\n当值太岁 虞起\n兔日冲鸡 生年34岁（丁卯）  三合猪羊\n",
+                PhoneRun.GoTo(new DateTime(1901, 1, 1)));
+            Phone.Swipe(200, 0);
+            Assert.Contains("MessageBox: " + AppResources.outOfRangeWarningTX, output.ToString());
+            Assert.Equal(new DateTime(1901, 1, 1), PhoneRun.ShownDay());
+            Phone.Swipe(-200, 0);
+            Assert.Equal(new DateTime(1901, 1, 2), PhoneRun.ShownDay());
+        }
+
+        [Fact]
         public void GoToDateChecksTheRangeCancelsAndShowsThePickedDay()
         {
             StringWriter output = PhoneRun.Start();
