@@ -90,14 +90,14 @@ namespace calendar
             string[] folders = store.GetDirectoryNames("*");
             // Only the files in the folder are removed. The folder itself and any subfolders stay
             // in place.
-            string[] files = store.GetFileNames(theFolder + @"\*");
+            string[] files = store.GetFileNames(theFolder + "/*");
             if (files.Length > 0)
             {
                 for (int i = 0; i < files.Length; i++)
                 {
-                    store.DeleteFile(theFolder + @"\" + files[i]);
+                    store.DeleteFile(theFolder + "/" + files[i]);
                 }
-                files = store.GetFileNames(theFolder + @"\*");
+                files = store.GetFileNames(theFolder + "/*");
             }
             folders = store.GetDirectoryNames("*");
         }
