@@ -250,12 +250,12 @@ namespace calendar
                 // Uses dayList[0] as the day being shown; this assumes putCalendarDataToList
                 // placed it first.
                 backContentText = GlobalVariables.dayList[0].nianZhu.Replace(" ", "") + "年\n" 
-                    + GlobalVariables.dayList[0].cMonth + "\n" + GlobalVariables.dayList[0].cDay + "\n"
-                    + GlobalVariables.dayList[0].jieQi;
+                    + GlobalVariables.dayList[0].cMonth + "\n" + GlobalVariables.dayList[0].cDay + "\n";
 
-                // Removes the 大 and 小 markers so the tile back lists only the month name and day.
+                // Removes the 大 and 小 markers so the tile back lists only the month name and day;
+                // the term is added after, so 小寒 and 大雪 keep their names.
                 backContentText = backContentText.Replace("大", "");
-                backContentText = backContentText.Replace("小", "");
+                backContentText = backContentText.Replace("小", "") + GlobalVariables.dayList[0].jieQi;
                 firstRun = false;
 
                     TileDisplay();

@@ -49,6 +49,17 @@ namespace calendar.Tests
         }
 
         [Fact]
+        public void ATermDaysRowKeepsItsTermForTheTile()
+        {
+            PhoneRun.Start();
+
+            PhoneRun.GoTo(new DateTime(2027, 1, 5));
+            Assert.Equal("    ★ 今日小寒 ★", GlobalVariables.dayList[0].jieQi);
+            PhoneRun.GoTo(new DateTime(2026, 12, 14));
+            Assert.Equal("", GlobalVariables.dayList[0].jieQi);
+        }
+
+        [Fact]
         public void AThirtyFirstAfterLunarDayThirtyCrossesTwoMonths()
         {
             PhoneRun.Start();
