@@ -156,6 +156,7 @@ namespace calendar
             // store. If today8Words is moved above them, it shows the previous date's pillars.
             // returnAgaint, called through againt below, overwrites GlobalVariables.nianZhu with a
             // birth-year pillar, so it has to stay after today8Words.
+            string jieQi = returnJieQi(GlobalVariables.checkDate);   // the banner for stars12 and the tile
             calendarClass tempItem = new calendarClass()
             {
                 gDate = GlobalVariables.checkDate,
@@ -173,8 +174,8 @@ namespace calendar
                 cYear = returnNianZhu(GlobalVariables.cDate).Replace(" ", "") + "年",
                 cDay = returnDay(GlobalVariables.cDate),
                 cDayOfWeek = returnDayOfWeek(GlobalVariables.checkDate, "CN"),
-                stars12 = return12Stars() + returnJieQi(GlobalVariables.checkDate),
-                jieQi = returnJieQi(GlobalVariables.checkDate),
+                stars12 = return12Stars() + jieQi,
+                jieQi = jieQi,
                 taisui = "当值太岁 " + returnTaiSui(returnNianZhu(GlobalVariables.cDate)),
                 againt = returnRiZhu(GlobalVariables.checkDate, "C"),
                 labelColor1 = returnDayOfWeek(GlobalVariables.checkDate, "C1"),
