@@ -23,6 +23,7 @@ namespace calendar
             System.Windows.Resources.StreamResourceInfo sr = System.Windows.Application.GetResourceStream(new Uri(returnValue, UriKind.Relative));
             StreamReader sRead = new StreamReader(sr.Stream);
             resultValue = sRead.ReadToEnd();
+            sRead.Close();
             return resultValue;
         }
 

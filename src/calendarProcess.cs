@@ -8,7 +8,7 @@ using System;
 namespace calendar
 {
     /// <summary>
-    /// Static helpers that turn the selected Western date (GlobalVariables.checkDate, "yyyy-MM-dd")
+    /// Static helpers that turn the selected Western date (GlobalVariables.checkDate, "yyyy-MM-d")
     /// and its Chinese date (GlobalVariables.cDate) into display strings. Many of them also write
     /// the plain pillar text into GlobalVariables, so the order in which they are called matters.
     /// </summary>
@@ -203,9 +203,7 @@ namespace calendar
             int di = 0;
             int tian = 0;
             // Each block below covers one two-hour span, measured in seconds since midnight, with
-            // whole-minute edges; for example 3660..10800 is 01:01 to 03:00. The blocks all run,
-            // so where two ranges share an edge the later block wins. For example, 39600 (11:00)
-            // ends up as 9, not 8, so keep the blocks in this order.
+            // whole-minute edges; for example 3660..10800 is 01:01 to 03:00.
             double TotalSecs = GlobalVariables.checkDT.TimeOfDay.TotalSeconds;
             // This span wraps past midnight: it runs from 23:01 to 23:59 and from 00:00 to 01:00.
             if ((TotalSecs >= 82860 & TotalSecs <= 86340) || (TotalSecs >= 0 & TotalSecs <= 3600))
@@ -232,7 +230,7 @@ namespace calendar
             {
                 di = 8;
             }
-            if (TotalSecs >= 39600 & TotalSecs <= 46800)
+            if (TotalSecs >= 39660 & TotalSecs <= 46800)
             {
                 di = 9;
             }
@@ -703,8 +701,8 @@ namespace calendar
             // the method returns "".
             if (start == 3)
             {
-                // Every term date is built without zero padding, such as "2012-02-4". It can only
-                // match a theDate written the same way, which means a day of 10 or more.
+                // Every term date is built without zero padding, such as "2012-02-4", the same
+                // "yyyy-MM-d" form as checkDate.
                 var l1 = new calendarClass() { jieQi = "立春", gDate = l_year + "-02-" + start };
                 var l2 = new calendarClass() { jieQi = "雨水", gDate = l_year + "-02-" + (start + 15) };
                 var l3 = new calendarClass() { jieQi = "惊蛰", gDate = l_year + "-03-" + (start + 2) };
