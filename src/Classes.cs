@@ -17,10 +17,9 @@ namespace calendar
         {
             // The path is treated as relative to the package, so it must name content shipped with
             // the app. A missing resource makes sr null and fails on the next line.
-            string returnValue = theURI;
             string resultValue = "";
 
-            System.Windows.Resources.StreamResourceInfo sr = System.Windows.Application.GetResourceStream(new Uri(returnValue, UriKind.Relative));
+            System.Windows.Resources.StreamResourceInfo sr = System.Windows.Application.GetResourceStream(new Uri(theURI, UriKind.Relative));
             StreamReader sRead = new StreamReader(sr.Stream);
             resultValue = sRead.ReadToEnd();
             sRead.Close();
@@ -30,16 +29,15 @@ namespace calendar
         public static string ReadDataToString(string theURI)
         {
             string returnValue = "";
-            string uriValue = theURI;
             StreamReader theFile = null;
             try
             {
                 // A missing file or any read error gives an empty string, so callers cannot tell
                 // "no data" from "empty file".
-                if (store.FileExists(uriValue))
+                if (store.FileExists(theURI))
                 {
-                    theFile = new StreamReader(new IsolatedStorageFileStream(uriValue, FileMode.Open, store));
-                    returnValue = theFile.ReadToEnd().ToString();
+                    theFile = new StreamReader(new IsolatedStorageFileStream(theURI, FileMode.Open, store));
+                    returnValue = theFile.ReadToEnd();
                     theFile.Close();
                 }
             }
@@ -65,20 +63,19 @@ namespace calendar
 
         public static void WriteToFile(string theURI, string theFolder, string theContent)
         {
-            string pathValue = theURI;
             StreamWriter theFile;
             // A newly created folder cannot already hold the file, so the delete step is only
             // needed when the folder exists.
             if (store.DirectoryExists(theFolder) == false)
             {
                 store.CreateDirectory(theFolder);
-                theFile = new StreamWriter(new IsolatedStorageFileStream(pathValue, FileMode.Create, store));
+                theFile = new StreamWriter(new IsolatedStorageFileStream(theURI, FileMode.Create, store));
             }
             else
             {
-                if (store.FileExists(pathValue))
-                    store.DeleteFile(pathValue);
-                theFile = new StreamWriter(new IsolatedStorageFileStream(pathValue, FileMode.Create, store));
+                if (store.FileExists(theURI))
+                    store.DeleteFile(theURI);
+                theFile = new StreamWriter(new IsolatedStorageFileStream(theURI, FileMode.Create, store));
             }
             // WriteLine adds a trailing newline, so a later read returns the content plus a line
             // break.
@@ -88,7 +85,6 @@ namespace calendar
 
         public static void DeleteDataFolder(string theFolder)
         {
-            string[] folders = store.GetDirectoryNames("*");
             // Only the files in the folder are removed. The folder itself and any subfolders stay
             // in place.
             string[] files = store.GetFileNames(theFolder + "/*");
@@ -98,9 +94,7 @@ namespace calendar
                 {
                     store.DeleteFile(theFolder + "/" + files[i]);
                 }
-                files = store.GetFileNames(theFolder + "/*");
             }
-            folders = store.GetDirectoryNames("*");
         }
 
         /// <summary>
@@ -111,8 +105,7 @@ namespace calendar
         {
             double returnValue = 0;
             TimeSpan theTimeSpan = theDateTime - DateTime.Now;
-            double spanSeconds = theTimeSpan.TotalSeconds;
-            returnValue = Convert.ToDouble(spanSeconds);
+            returnValue = theTimeSpan.TotalSeconds;
             return returnValue;
         }
 
