@@ -335,7 +335,7 @@ namespace calendar
             }
             string tianGanSide = GlobalFixValue.tiangan[tian];
             string diZhiSide = GlobalFixValue.dizhi[di];
-            GlobalVariables.shiZhu = (tianGanSide) + (diZhiSide);
+            GlobalVariables.shiZhu = tianGanSide + diZhiSide;
             return tianGanSide + " " + diZhiSide;
         }
 
@@ -347,8 +347,7 @@ namespace calendar
         public static string returnTaiSui(string theNianZhu)
         {
             List<calendarClass> tempItem = (from L1 in GlobalVariables.timeGoodBadList where L1.riZhu == theNianZhu select new calendarClass { taisui = L1.taisui }).ToList();
-            string ts2008 = tempItem[0].taisui;
-            return ts2008;
+            return tempItem[0].taisui;
         }
         /// <summary>
         /// Replaces dayList with copies of its rows, each with the twelve hourly ratings and
@@ -433,16 +432,15 @@ namespace calendar
             string l_year = theDate.Substring(0, 4);
             // Character 3 is the last digit of the four-digit year. A digit 0 stands for the tenth
             // stem, which is why it is mapped to 10 before subtracting 1.
-            int l_tIdx = Convert.ToInt16(((object)theDate).ToString().Substring(3, 1));
+            int l_tIdx = Convert.ToInt16(theDate.Substring(3, 1));
             if (l_tIdx == 0)
             {
                 l_tIdx = 10;
             }
             string tianGanSide = GlobalFixValue.tiangan[l_tIdx - 1];
-            int tmpy = Convert.ToInt16(l_year);
             int l_diIdx = (Convert.ToInt16(l_year) - 1) % 12;
             string diZhiSide = GlobalFixValue.dizhi[l_diIdx];
-            GlobalVariables.nianZhu = (tianGanSide) + (diZhiSide);
+            GlobalVariables.nianZhu = tianGanSide + diZhiSide;
             ret = tianGanSide + " " + diZhiSide;
             return ret;
         }
@@ -469,7 +467,7 @@ namespace calendar
             string tianGanSide = GlobalFixValue.tiangan[t];
             int d = (m + 3) % 12;
             string diZhiSide = GlobalFixValue.dizhi[d];
-            GlobalVariables.yueZhu = (tianGanSide) + (diZhiSide);
+            GlobalVariables.yueZhu = tianGanSide + diZhiSide;
             ret = tianGanSide + " " + diZhiSide;
             return ret;
         }
@@ -497,7 +495,7 @@ namespace calendar
             if (theType == "RZ")
             {
                 ret = tianGanSide + " " + diZhiSide;
-                GlobalVariables.riZhu = (tianGanSide) + (diZhiSide);
+                GlobalVariables.riZhu = tianGanSide + diZhiSide;
             }
             if (theType == "C")
             {
@@ -682,7 +680,6 @@ namespace calendar
             string ret = "";
             int l_year = Convert.ToInt16(theDate.Substring(0, 4));
             int l_month = Convert.ToInt16(theDate.Substring(5, 2));
-            int l_day = Convert.ToInt16(theDate.Substring(8));
             if (l_month == 1)
             {
                 l_year -= 1;    // 小寒 and 大寒 stand in the previous year's set
@@ -690,8 +687,8 @@ namespace calendar
             // start is the estimated day of 立春 in February. Example for 2012: A1 = floor(2012 *
             // 0.2422 + 4.475) = floor(491.78) = 491, and A2 = 2012 / 4 - 15 = 488 (integer
             // division), so start = 3. 2012 is a leap year, so start becomes 4.
-            double A1 = Math.Floor((l_year) * 0.2422 + 4.475);
-            double A2 = (Math.Floor((double)(l_year / 4 - 15)));
+            double A1 = Math.Floor(l_year * 0.2422 + 4.475);
+            double A2 = Math.Floor((double)(l_year / 4 - 15));
             int start = Convert.ToInt16(A1 - A2);
             if (DateTime.IsLeapYear(l_year))
             {
@@ -1021,7 +1018,7 @@ namespace calendar
             // Birth year = current Chinese year - age + 1, which counts the birth year as age 1.
             // The remainder of cDate is kept, so returnNianZhu still finds the year in the first
             // four characters.
-            string theyear = (Convert.ToInt16((GlobalVariables.cDate.Substring(0, 4))) - bAg3 + 1).ToString();
+            string theyear = (Convert.ToInt16(GlobalVariables.cDate.Substring(0, 4)) - bAg3 + 1).ToString();
             string mthday = GlobalVariables.cDate.Substring(4);
             string birYear = theyear + mthday;
             // This call overwrites GlobalVariables.nianZhu with the birth-year pillar.
