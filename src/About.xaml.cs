@@ -46,9 +46,9 @@ namespace calendar
 
         private void donationButton_Click(object sender, RoutedEventArgs e)
         {
-            WebBrowserTask web2 = new WebBrowserTask();
-            web2.URL = "http://www.appmaker.example/wpapps/chinesecalendar/default.htm";
-            web2.Show();
+            WebBrowserTask webBrowserTask = new WebBrowserTask();
+            webBrowserTask.URL = "http://www.appmaker.example/wpapps/chinesecalendar/default.htm";
+            webBrowserTask.Show();
         }
     }
 }

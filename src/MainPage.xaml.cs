@@ -296,13 +296,13 @@ namespace calendar
 
             // This item is created but never added or wired; the settings page is reachable only
             // through setting_Click.
-            var about = new ApplicationBarMenuItem();
-            about.Text = calendar.Localization.AppResources.settingBtnTX;
+            var settingMenu = new ApplicationBarMenuItem();
+            settingMenu.Text = calendar.Localization.AppResources.settingBtnTX;
 
-            var hash = new ApplicationBarMenuItem();
-            hash.Text = calendar.Localization.AppResources.aboutBtnTX;
-            hash.Click += new EventHandler(about_Click);
-            ApplicationBar.MenuItems.Add(hash);
+            var aboutMenu = new ApplicationBarMenuItem();
+            aboutMenu.Text = calendar.Localization.AppResources.aboutBtnTX;
+            aboutMenu.Click += new EventHandler(about_Click);
+            ApplicationBar.MenuItems.Add(aboutMenu);
 
         }
 

@@ -356,7 +356,7 @@ namespace calendar
         /// </summary>
         public static void mergeTimeGoodBadwithSelectedDate()
         {
-            var ddds = from L1 in GlobalVariables.dayList
+            var rows = from L1 in GlobalVariables.dayList
                        join L2 in GlobalVariables.timeGoodBadList on L1.riZhu equals L2.riZhu
                        select new calendarClass()
                        {
@@ -418,7 +418,7 @@ namespace calendar
                            gb11tc = L2.gb11tc,
                            gb12tc = L2.gb12tc
                        };
-            GlobalVariables.dayList = ddds.ToList();
+            GlobalVariables.dayList = rows.ToList();
         }
 
         /// <summary>
@@ -980,14 +980,14 @@ namespace calendar
         /// </summary>
         public static string returnAgaint(int theIndex)
         {
-            int saturn = 0;
+            int clash = 0;
             if (theIndex >= 0 && theIndex <= 5)
             {
-                saturn = theIndex + 6;
+                clash = theIndex + 6;
             }
             else
             {
-                saturn = theIndex - 6;
+                clash = theIndex - 6;
             }
             int triple_01 = 0;
             int triple_02 = 0;
@@ -1013,26 +1013,26 @@ namespace calendar
             // Gives the age, from 10 to 69, of someone born in the clashing sixty-day-cycle year,
             // using the day count since referenceAgainDate. Example: idx = 61 gives 69 - (60 % 60)
             // = 69.
-            int bAg3 = 69 - Convert.ToInt16((idx - 1) % 60);
+            int birthAge = 69 - Convert.ToInt16((idx - 1) % 60);
 
             // Birth year = current Chinese year - age + 1, which counts the birth year as age 1.
             // The remainder of cDate is kept, so returnNianZhu still finds the year in the first
             // four characters.
-            string theyear = (Convert.ToInt16(GlobalVariables.cDate.Substring(0, 4)) - bAg3 + 1).ToString();
+            string theyear = (Convert.ToInt16(GlobalVariables.cDate.Substring(0, 4)) - birthAge + 1).ToString();
             string mthday = GlobalVariables.cDate.Substring(4);
             string birYear = theyear + mthday;
             // This call overwrites GlobalVariables.nianZhu with the birth-year pillar.
-            string nianabc = returnNianZhu(birYear).Replace(" ", "");
+            string birthNianZhu = returnNianZhu(birYear).Replace(" ", "");
 
             string animalside = GlobalFixValue.animals[theIndex];
-            string animalsaturn = GlobalFixValue.animals[saturn];
+            string animalclash = GlobalFixValue.animals[clash];
             string animaltriple01 = GlobalFixValue.animals[triple_01];
             string animaltriple02 = GlobalFixValue.animals[triple_02];
             string animaltriple03 = GlobalFixValue.animals[triple_03];
             // Removes the day's own animal from the trio, leaving the other two. This depends on
             // no animal name appearing inside another.
             string triple = (animaltriple01 + animaltriple02 + animaltriple03).Replace(animalside, "");
-            return animalside + "日冲" + animalsaturn + " 生年" + bAg3 + "岁（" + nianabc + "）  三合" + triple;
+            return animalside + "日冲" + animalclash + " 生年" + birthAge + "岁（" + birthNianZhu + "）  三合" + triple;
         }
         /// <summary>
         /// Maps a rating character to a colour. C1 gives the cell colour: 吉 Green, 中 Yellow, 凶 Red.
