@@ -238,8 +238,6 @@ namespace calendar
             // refreshes after putCalendarDataToList has refilled it.
             goodBadListBox.ItemsSource = "";
 
-            var v1 = (from L1 in GlobalVariables.dayList where L1.gDate == GlobalVariables.checkDate select L1).ToList<calendarClass>();
-
             goodBadListBox.ItemsSource = GlobalVariables.dayList;
 
             // The tile is written only once, for the first day shown. Later swipes and picks leave
@@ -329,7 +327,7 @@ namespace calendar
         //selectDateIcon
         private void gotoDate_Click(object sender, EventArgs e)
         {
-            string uri = string.Format("/calendar;component/selectDate.xaml");
+            string uri = "/calendar;component/selectDate.xaml";
             NavigationService.Navigate(new Uri(uri, UriKind.Relative));
 
         }
@@ -337,14 +335,14 @@ namespace calendar
         //settingMenu
         private void setting_Click(object sender, EventArgs e)
         {
-            string uri = string.Format("/calendar;component/setting.xaml");
+            string uri = "/calendar;component/setting.xaml";
             NavigationService.Navigate(new Uri(uri, UriKind.Relative));
 
         }
         //aboutMenu
         private void about_Click(object sender, EventArgs e)
         {
-            string uri = string.Format("/calendar;component/about.xaml");
+            string uri = "/calendar;component/about.xaml";
             NavigationService.Navigate(new Uri(uri, UriKind.Relative));
         }
 

@@ -82,7 +82,7 @@ namespace calendar
             GlobalVariables.reDisplay = true;
             // The time is midnight here, not 23:01 as on MainPage. MainPage's Loaded handler
             // rebuilds checkDT from checkDate when it reappears.
-            GlobalVariables.checkDT = Convert.ToDateTime(date);
+            GlobalVariables.checkDT = date;
             GlobalVariables.checkDate = GlobalVariables.checkDT.ToString("yyyy-MM-d");
 
             // Going back fires MainPage's Loaded handler, which reads reDisplay and refreshes the
